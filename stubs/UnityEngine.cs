@@ -66,9 +66,7 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		public Transform parent;
-
-		public void SetParent(Transform parent, bool worldPositionStays) => this.parent = parent;
+		public void SetParent(Transform parent, bool worldPositionStays) { }
 	}
 
 	public class Camera : Component
