@@ -23,7 +23,7 @@ namespace UnityEngine
 	{
 		public string name;
 
-		public static GameObject Instantiate(GameObject original) => new GameObject(original.name, original.components.Select(c => c.GetType()).ToArray());
+		public static GameObject Instantiate(GameObject original) => new GameObject(original.name);
 
 		public static void Destroy(Object obj) => GameObject.scene.Remove(obj as GameObject);
 	}
