@@ -38,6 +38,9 @@ namespace MinecraftMap
 			FillChunks(null);
 		}
 
+		/// <summary>
+		/// 补齐玩家周围缺少的区块
+		/// </summary>
 		private void FillChunks(Action<float> progress)
 		{
 			Vector3 pos = _playerPos();
