@@ -175,7 +175,7 @@ namespace NdGui
 		public GObject GetChild(string name) => children.Find(c => c.name == name);
 	}
 
-	public class GButton : GComponent
+	public class GButton : GObject
 	{
 		public EventListener onClick = new();
 	}
