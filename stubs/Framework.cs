@@ -191,7 +191,7 @@ namespace NdGui
 
 		public static GComponent CreateObject(string path, string componentName)
 		{
-			GComponent component = new() { name = componentName };
+			GComponent component = new();
 			component.children.AddRange(File.ReadLines(Resources.FullPath($"{path}/{componentName}.txt")).Select(n => new GButton { name = n }));
 			return component;
 		}
