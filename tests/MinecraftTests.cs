@@ -43,7 +43,7 @@ public class MinecraftTests
 	public void UserInfoRules()
 	{
 		GameProcessor.Instance.CurrentRoleInfo.roleName = "Alex";
-		MySelf me = Enter("", "x");
+		MySelf me = Enter(null, "x");
 		GameProcessor.Instance.CurrentRoleInfo.roleName = null;
 		Back();
 		Assert.Equal(("Alex", "guest", 0), (me.name, me.userId, me.gender));

@@ -155,11 +155,11 @@ namespace MinecraftStage
 					name = ApplicationContext.Instance.GetBundle().GetValue<string>("UserInfo.NickName");
 				}
 
-				string userID = ApplicationContext.Instance.GetBundle().GetValue("UserInfo.UserId").ToString();
+				string userID = ApplicationContext.Instance.GetBundle().GetValue("UserInfo.UserId")?.ToString();
 				object genderObj = ApplicationContext.Instance.GetBundle().GetValue("UserInfo.Gender");
 				if (string.IsNullOrEmpty(userID))
 				{
-					userID = ApplicationContext.Instance.GetBundle().GetValue("UserInfo.AccountId").ToString();
+					userID = ApplicationContext.Instance.GetBundle().GetValue("UserInfo.AccountId")?.ToString();
 				}
 
 				string gender = string.Empty;
