@@ -23,11 +23,11 @@ namespace MinecraftStage
 			get { return "GamePart_Minecraft"; }
 		}
 		
-		private static UnityEngine.Vector3 BIRTH_POSITION = new UnityEngine.Vector3(17.6f, 34f, 37.3f); // 出生点
+		private static Vector3 BIRTH_POSITION = new Vector3(17.6f, 34f, 37.3f); // 出生点
 		
 		private bool _sceneLoadCompleted = false;
 		
-		GameRole.Plugin.LSGameRoleModule _roleModule;
+		LSGameRoleModule _roleModule;
 		
 		public override void Enter(object data)
 		{
@@ -46,7 +46,7 @@ namespace MinecraftStage
 			ReleaseRole();
 
 			Resources.UnloadUnusedAssets();
-			System.GC.Collect();
+			GC.Collect();
 			
 			if(finishCb != null)
 				finishCb.Invoke();
@@ -137,7 +137,7 @@ namespace MinecraftStage
 				NowPercent = 0.1f;
 				yield return null;
 
-				GameObject generatorObj = new GameObject("MinecraftGenerator", new Type[] {typeof(TerrainGenerator)});
+				GameObject generatorObj = new GameObject("MinecraftGenerator", typeof(TerrainGenerator));
 				TerrainGenerator tg = generatorObj.GetComponent<TerrainGenerator>();
 				tg.Init(actionPlayerPos);
         
@@ -149,7 +149,7 @@ namespace MinecraftStage
 				yield return new WaitUntil(() => mapCompleted);
 
 				bool isCompleted = false;
-				string name = GameProcess.GameProcessor.Instance?.CurrentRoleInfo?.roleName;
+				string name = GameProcessor.Instance?.CurrentRoleInfo?.roleName;
 				if (string.IsNullOrEmpty(name))
 				{
 					name = ApplicationContext.Instance.GetBundle().GetValue<string>("UserInfo.NickName");
