@@ -61,7 +61,7 @@ namespace MinecraftStage
 
 			if (_roleModule != null)
 			{
-				_roleModule?.Quit();
+				_roleModule.Quit();
 				_roleModule = null;
 			}
 		}
@@ -88,7 +88,7 @@ namespace MinecraftStage
 		/// </summary>
 		private void ShowLoadingPanelAndLoadScene()
 		{
-			LoadingManager.Instance.Quit(); /// 关闭之前的上下文
+			LoadingManager.Instance.Quit(); // 关闭之前的上下文
 			MineCraftLoading loadView = new MineCraftLoading(100f);
 			loadView.actionPlayerPos = GetPlayerPosition;
 			loadView.onComplete = OnLoadSceneComplete;
